@@ -47,7 +47,13 @@ namespace LcomKConfig
         {
             if (AutoSave)
             {
-                ConfigSave();
+                try
+                {
+                    ConfigSave();
+                }
+                catch
+                {
+                }
             }
         }
 
@@ -81,8 +87,14 @@ namespace LcomKConfig
                 System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(configFileName));
                 System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(appConfig));
                 System.IO.FileStream fs = new System.IO.FileStream(configFileName, System.IO.FileMode.Create);
-                serializer.Serialize(fs, ConfigData);
-                fs.Close();
+                try
+                {
+                    serializer.Serialize(fs, ConfigData);
+                }
+                finally
+                {
+                    fs.Close();
+                }
             }
         }
 
@@ -98,13 +110,19 @@ namespace LcomKConfig
             }
             System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(appConfig));
             System.IO.FileStream fs = new System.IO.FileStream(configFileName, System.IO.FileMode.Open);
-            System.Xml.XmlReaderSettings settings = new System.Xml.XmlReaderSettings();
-            settings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
-            settings.XmlResolver = null;
-            System.Xml.XmlReader reader = System.Xml.XmlReader.Create(fs, settings);
-            ConfigData = (appConfig)serializer.Deserialize(reader);
-            reader.Close();
-            fs.Close();
+            try
+            {
+                System.Xml.XmlReaderSettings settings = new System.Xml.XmlReaderSettings();
+                settings.DtdProcessing = System.Xml.DtdProcessing.Prohibit;
+                settings.XmlResolver = null;
+                System.Xml.XmlReader reader = System.Xml.XmlReader.Create(fs, settings);
+                ConfigData = (appConfig)serializer.Deserialize(reader);
+                reader.Close();
+            }
+            finally
+            {
+                fs.Close();
+            }
 
             if (ConfigData.userkeyname != userKeyName)
             {

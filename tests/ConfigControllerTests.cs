@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using LcomKConfig;
 using Xunit;
@@ -111,6 +112,13 @@ namespace LcomKConfig.Tests
             GC.WaitForPendingFinalizers();
             Assert.Equal("1", new ConfigController("On", false).getValue("a"));
             Assert.False(File.Exists(unsavedFile));
+
+            // a save that fails while finalizing throws nothing, as that would end the program
+            ConfigController blocked = new ConfigController("Blocked", true);
+            blocked.setValue("a", "1");
+            Directory.CreateDirectory(blocked.ConfigFileName);
+            typeof(ConfigController).GetMethod("Finalize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(blocked, null);
+            GC.SuppressFinalize(blocked);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
